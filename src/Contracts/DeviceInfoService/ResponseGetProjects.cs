@@ -1,0 +1,26 @@
+using System.ServiceModel;
+
+namespace BelneVel.Contracts.DeviceInfoService
+{
+	/// <summary>
+	/// Named project slots plus the full project list. Any slot may be null.
+	/// </summary>
+	[MessageContract]
+	public class ResponseGetProjects
+	{
+		[MessageBodyMember]
+		public ProjectInfo ActiveProject { get; set; }
+
+		[MessageBodyMember]
+		public ProjectInfo BaseProject { get; set; }
+
+		[MessageBodyMember]
+		public ProjectInfo InitialProject { get; set; }
+
+		[MessageBodyMember]
+		public ProjectInfo Package { get; set; }
+
+		[MessageBodyMember]
+		public System.Collections.Generic.IList<ProjectInfo> Projects { get; set; }
+	}
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace BelneVel.CoreUtil.Attributes
+{
+    /// <summary>
+    /// Marker only: documents that zero is an allowed parameter or return value.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue, AllowMultiple = false, Inherited = false)]
+    public class CanBeZeroAttribute : Attribute
+    {
+    }
+}

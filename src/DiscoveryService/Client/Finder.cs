@@ -1,0 +1,25 @@
+using BelneVel.Contracts.DeviceInfoService;
+using BelneVel.CoreUtil.Helpers;
+
+using JetBrains.Annotations;
+
+namespace BelneVel.DiscoveryService.Client
+{
+	/// <summary>
+	/// Receives decoded probe matches and raises hello and bye notifications.
+	/// </summary>
+	internal interface IFinder
+	{
+		void ProbeMatchOperation(Request message);
+
+		void RaiseByeEvent(DiscoveryEventArgs byeEventArgs);
+
+		void RaiseHelloEvent(DiscoveryEventArgs halloEventArgs);
+	}
+
+	/// <summary>
+	/// Callback when an incremental result from Finder.FindAsync is available.
+	/// </summary>
+	/// <param name="device">The discovered device.</param>
+	public delegate void IncrementalResultsCallback(DeviceInfo device);
+}

@@ -1,0 +1,13 @@
+namespace BelneVel.DiscoveryService.Implementation
+{
+	internal interface ITransportMessageProcessor
+	{
+		/// <summary>
+		/// UdpMessageProcessor runs on the caller's thread when synchron is true and queues
+		/// otherwise. The parameterless overload there passes false.
+		/// </summary>
+		void ProcessRequest(bool synchron);
+
+		void ProcessRequest();
+	}
+}

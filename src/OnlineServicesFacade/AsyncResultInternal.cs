@@ -1,0 +1,72 @@
+using System;
+using System.Threading;
+
+namespace BelneVel.OnlineServicesFacade
+{
+    /// <summary>
+    /// Wraps the WCF async result so the End call can get back the request (Tag) and the caller's
+    /// state.
+    /// </summary>
+    internal class AsyncResultInternal : IAsyncResult, IDisposable
+    {
+        private readonly object innerState;
+        private bool disposed;
+
+        internal AsyncResultInternal(IAsyncResult asyncResult, object tag)
+            : this(asyncResult, null, tag)
+        {
+        }
+
+        internal AsyncResultInternal(IAsyncResult asyncResult, object innerState, object tag)
+        {
+            OriginalResult = asyncResult;
+            this.innerState = innerState;
+            Tag = tag;
+        }
+
+        public object AsyncState
+        {
+            // A null inner state falls back to the state of the wrapped result.
+            get { return innerState ?? OriginalResult.AsyncState; }
+        }
+
+        public WaitHandle AsyncWaitHandle
+        {
+            get { return OriginalResult.AsyncWaitHandle; }
+        }
+
+        public bool CompletedSynchronously
+        {
+            get { return OriginalResult.CompletedSynchronously; }
+        }
+
+        public bool IsCompleted
+        {
+            get { return OriginalResult.IsCompleted; }
+        }
+
+        internal IAsyncResult OriginalResult { get; }
+
+        internal object Tag { get; }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// The Tag is disposed only once and only on an explicit Dispose. A finalizer call just
+        /// sets the flag.
+        /// </summary>
+        protected virtual void Dispose(bool disposing)
+        {
+            if (!disposed && (disposing))
+            {
+                (Tag as IDisposable)?.Dispose();
+            }
+
+            disposed = true;
+        }
+    }
+}
