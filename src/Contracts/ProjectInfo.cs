@@ -296,7 +296,7 @@ namespace BelneVel.Contracts
                 return true;
             }
 
-            if ((projectInfo1 == null) || (projectInfo2 == null))
+            if (ReferenceEquals(projectInfo1, null) || ReferenceEquals(projectInfo2, null))
             {
                 return false;
             }

@@ -266,7 +266,7 @@ namespace BelneVel.Contracts
                 return true;
             }
 
-            if ((version1 == null) || (version2 == null))
+            if (ReferenceEquals(version1, null) || ReferenceEquals(version2, null))
             {
                 return false;
             }

@@ -2,7 +2,6 @@ using System.ServiceModel;
 using BelneVel.Contracts.DeviceInfo;
 using BelneVel.Contracts.Security;
 using BelneVel.CoreUtil.ExceptionHandling;
-using BelneVel.Roboter.HelperServices.Information;
 using JetBrains.Annotations;
 
 namespace BelneVel.Contracts.DeviceInfoService

@@ -1,5 +1,4 @@
 using BelneVel.Contracts.DeviceInfoService;
-using BelneVel.CoreUtil.Helpers;
 
 using JetBrains.Annotations;
 

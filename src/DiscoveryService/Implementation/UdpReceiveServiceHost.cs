@@ -1,7 +1,6 @@
 using System.Net;
 using System.Net.Sockets;
 
-using BelneVel.CoreUtil.Helpers;
 
 namespace BelneVel.DiscoveryService.Implementation
 {

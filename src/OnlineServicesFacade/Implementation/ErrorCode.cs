@@ -28,5 +28,11 @@ namespace BelneVel.OnlineServicesFacade.Implementation
     SecurityValidation = 106,
 
     SecurityValidationClockSkew = 107,
+
+    SecurityViolation = 108,
+
+    InvalidSecurityToken = 109,
+
+    InvalidSecurity = 110,
   }
 }

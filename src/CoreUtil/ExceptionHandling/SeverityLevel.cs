@@ -1,0 +1,7 @@
+namespace BelneVel.CoreUtil.ExceptionHandling
+{
+	public enum SeverityLevel
+	{
+		Error
+	}
+}
