@@ -1,10 +1,12 @@
 #!/usr/bin/env bash
-# Builds the solution and runs every xunit test under mono.
+# Builds the solution and runs every xunit test under mono, inside the bv-client network namespace.
 set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build BelneVel.sln -nologo -v q
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
-mono "$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" \
+scripts/netns.sh up
+trap 'scripts/netns.sh down' EXIT
+ip netns exec bv-client mono "$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" \
   tests/BelneVel.Tests/bin/Debug/net48/BelneVel.Tests.dll -noshadow "$@" |
   tee /dev/stderr | sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\).*/\1 \2 \3/p' |
   while read -r total errors failed; do echo "tests: $((total - errors - failed)) passed, $((errors + failed)) failed"; done
