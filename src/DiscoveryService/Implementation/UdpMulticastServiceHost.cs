@@ -48,7 +48,8 @@ namespace BelneVel.DiscoveryService.Implementation
 			socket2.ReceiveBufferSize = 20480;
 			try
 			{
-				socket2.Bind(LocalEndPoint);
+				// Elsewhere than on Windows a socket bound to a unicast address gets no group traffic.
+				socket2.Bind(Environment.OSVersion.Platform == PlatformID.Win32NT ? LocalEndPoint : new IPEndPoint(IPAddress.Any, LocalEndPoint.Port));
 			}
 			catch (SocketException)
 			{

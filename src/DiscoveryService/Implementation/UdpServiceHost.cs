@@ -103,7 +103,8 @@ namespace BelneVel.DiscoveryService.Implementation
 		/// <summary>
 		/// SIO_UDP_CONNRESET is 0x80000000 | 0x18000000 | 12 = 0x9800000C. Turning it off stops
 		/// Windows from failing receives with error 10054 after an ICMP port unreachable caused by
-		/// an earlier send. It must follow socket creation and precede the first receive.
+		/// an earlier send. It must follow socket creation and precede the first receive. The code is
+		/// Windows-only, so it is set on Windows alone.
 		/// </summary>
 		protected void Start()
 		{
@@ -111,7 +112,8 @@ namespace BelneVel.DiscoveryService.Implementation
 			const uint IOC_VENDOR = 0x18000000;
 			uint SIO_UDP_CONNRESET = IOC_IN | IOC_VENDOR | 12;
 			UdpSocket = GetReceiveSocket();
-			UdpSocket.IOControl((int) SIO_UDP_CONNRESET, new[] {Convert.ToByte(false)}, null);
+			if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+				UdpSocket.IOControl((int) SIO_UDP_CONNRESET, new[] {Convert.ToByte(false)}, null);
 			StartReceiving();
 		}
 
