@@ -2,7 +2,7 @@
 # Builds the solution and runs every xunit test under mono, inside the bv-client network namespace.
 set -euo pipefail
 cd "$(dirname "$0")"
-dotnet build BelneVel.sln -nologo -v q
+dotnet build BelneVel.sln -nologo -v q -clp:ErrorsOnly
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 scripts/netns.sh up
 trap 'scripts/netns.sh down' EXIT
