@@ -189,7 +189,7 @@ namespace BelneVel.OnlineServicesFacade
         private Binding CreateTcpBinding(MessageCredentialType credentialType, SecurityMode securityMode)
         {
             // create a net.tcp binding configured by the proxy settings
-            return new NetTcpBinding(securityMode, this.ProxySettings.ReliableSessionEnabled)
+            var binding = new NetTcpBinding(securityMode, this.ProxySettings.ReliableSessionEnabled)
             {
                 OpenTimeout = this.ProxySettings.OpenTimeout,
                 SendTimeout = this.ProxySettings.SendTimeout,
@@ -198,9 +198,16 @@ namespace BelneVel.OnlineServicesFacade
                 TransferMode = this.ProxySettings.TransferMode,
                 MaxReceivedMessageSize = int.MaxValue,
                 MaxBufferSize = int.MaxValue,
-                ReliableSession = { InactivityTimeout = this.ProxySettings.InactivityTimeout },
                 Security = { Message = { ClientCredentialType = credentialType } }
             };
+
+            // Mono's NetTcpBinding has no reliable session object.
+            if (binding.ReliableSession != null)
+            {
+                binding.ReliableSession.InactivityTimeout = this.ProxySettings.InactivityTimeout;
+            }
+
+            return binding;
         }
     }
 }

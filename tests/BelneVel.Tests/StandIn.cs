@@ -60,9 +60,12 @@ namespace BelneVel.Tests
             }
         }
 
+        /// <summary>
+        /// Waits a while for a line with the text, since the output is read asynchronously.
+        /// </summary>
         public bool Logged(string text)
         {
-            return Lines.Any(l => l.Contains(text));
+            return SpinWait.SpinUntil(() => Lines.Any(l => l.Contains(text)), TimeSpan.FromSeconds(10));
         }
 
         public void Dispose()
