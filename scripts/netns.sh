@@ -18,6 +18,13 @@ case "${1:-}" in
     fi
     ip -n bv-client link set bv-veth-client up
     ip -n bv-ctrl link set bv-veth-ctrl up
+    # Programs see the interfaces only once the kernel reports them up, a moment after "link set up".
+    for end in bv-client/bv-veth-client bv-ctrl/bv-veth-ctrl; do
+      for _ in $(seq 50); do
+        [ "$(ip netns exec "${end%/*}" cat "/sys/class/net/${end#*/}/operstate")" = up ] && break
+        sleep 0.2
+      done
+    done
     ;;
   down)
     for ns in bv-client bv-ctrl; do
