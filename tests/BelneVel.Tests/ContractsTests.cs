@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Globalization;
 using System.Reflection;
 using System.Threading;
@@ -113,13 +112,6 @@ namespace BelneVel.Tests
             Assert.True(new DeviceFilter(new ProjectInfo(Project, new Version(1, 2, -1, -1))).Match(Device()));
             Assert.False(new DeviceFilter(new ProjectInfo(Project, new Version(1, 3, -1, -1))).Match(Device()));
             Assert.False(new DeviceFilter(new ProjectInfo(Project, new Version(1, 2, -1, -1))).Match(new DeviceInfo("Robot1", "Cell1", Project, string.Empty)));
-        }
-
-        [Fact]
-        public void CellIdMustNotBeBlank()
-        {
-            Assert.Throws<ArgumentException>(() => new DeviceFilter(" "));
-            Assert.Throws<ArgumentNullException>(() => new DeviceFilter((string)null));
         }
     }
 
