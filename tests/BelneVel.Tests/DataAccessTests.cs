@@ -194,8 +194,9 @@ namespace BelneVel.Tests
 
             e = Handle(new EndpointNotFoundException("gone"), "DataAccess");
             Assert.Equal("The service DataAccess was not found on rc1 (169.254.60.2): gone", Text(e));
-            Assert.Equal((int)ErrorCode.ClientSiteTimeOut, Handle(new TimeoutException("slow")).MessageInfo.Code);
-            Assert.Equal("The request to rc1 (169.254.60.2) timed out: slow", Text(Handle(new TimeoutException("slow"))));
+            e = Handle(new TimeoutException("slow"));
+            Assert.Equal((int)ErrorCode.ClientSiteTimeOut, e.MessageInfo.Code);
+            Assert.Equal("The request to rc1 (169.254.60.2) timed out: slow", Text(e));
             Assert.Equal((int)ErrorCode.Unknown, Handle(new FaultException("plain")).MessageInfo.Code);
             Assert.Equal((int)ErrorCode.GeneralCommunicationError, Handle(new CommunicationException("broken")).MessageInfo.Code);
 

@@ -53,9 +53,7 @@ namespace BelneVel.DiscoveryService.Implementation
         protected static TAsyncResult End<TAsyncResult>(IAsyncResult result)
             where TAsyncResult : AsyncResult
         {
-            var asyncResult = result as TAsyncResult;
-            if (asyncResult == null)
-                throw new ArgumentException("The specified async result is invalid.", nameof(result));
+            var asyncResult = (TAsyncResult)result;
             if (!asyncResult.IsCompleted)
                 asyncResult.AsyncWaitHandle.WaitOne();
             if (asyncResult.error != null)

@@ -27,7 +27,7 @@ namespace BelneVel.Services
             set { this["name"] = value; }
         }
 
-        [ConfigurationProperty("protocol", DefaultValue = "net.tcp")]
+        [ConfigurationProperty("protocol")]
         public string Protocol
         {
             get { return (string)this["protocol"]; }

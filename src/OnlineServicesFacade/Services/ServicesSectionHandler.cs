@@ -15,7 +15,6 @@ namespace BelneVel.Services
         }
     }
 
-    [ConfigurationCollection(typeof(ServiceInfoConfigElement))]
     public class ServiceInfoConfigElementCollection : ConfigurationElementCollection
     {
         /// <summary>
