@@ -1,7 +1,9 @@
 using System;
 using System.Globalization;
+using System.IdentityModel.Tokens;
 using System.Linq;
 using System.Net;
+using System.Security.Cryptography.X509Certificates;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Security;
@@ -142,6 +144,8 @@ namespace BelneVel.Tests
                 Assert.Equal($"net.tcp://{StandIn.Address}:49002/DataAccessBasicAuthentication", factory.Address.Uri.ToString());
                 Assert.Equal("user", factory.Factory.Credentials.UserName.UserName);
                 Assert.Equal("secret", factory.Factory.Credentials.UserName.Password);
+                var validator = factory.Factory.Credentials.ServiceCertificate.Authentication.CustomCertificateValidator;
+                Assert.Throws<SecurityTokenValidationException>(() => validator.Validate(new X509Certificate2(Convert.FromBase64String(SelfSignedWithTheIssuersName))));
                 Assert.Equal(1, credentials.Confirmed);
 
                 Assert.Throws<MessageSecurityException>(() => handler.ExecuteRequest<object>(p => throw new MessageSecurityException("denied"), "Write", false));
@@ -220,6 +224,12 @@ namespace BelneVel.Tests
             Assert.Equal((int)ErrorCode.InvalidSecurityToken, Handle(new MessageSecurityException("denied", token)).MessageInfo.Code);
             Assert.Equal((int)ErrorCode.NoCredentialsAvailable, Handle(new SecurityAccessDeniedException("denied")).MessageInfo.Code);
         }
+
+        /// <summary>
+        /// A self-signed certificate whose issuer is the name the user-name proxy expects of the
+        /// controller's certificate; no trusted root stands behind it.
+        /// </summary>
+        private const string SelfSignedWithTheIssuersName = "MIIDsTCCApmgAwIBAgIUewTQ3eFKsVy2oaFwZXyKPMPGwrswDQYJKoZIhvcNAQELBQAwZzELMAkGA1UEBhMCREUxFDASBgNVBAgMC0RldXRzY2hsYW5kMSAwHgYDVQQKDBdFeGFtcGxlIEF1dG9tYXRpb24gR21iSDEgMB4GA1UEAwwXRXhhbXBsZSBBdXRvbWF0aW9uIEdtYkgwIBcNMjYxMjE2MTMxNjMxWhgPMjEyNjExMjIxMzE2MzFaMGcxCzAJBgNVBAYTAkRFMRQwEgYDVQQIDAtEZXV0c2NobGFuZDEgMB4GA1UECgwXRXhhbXBsZSBBdXRvbWF0aW9uIEdtYkgxIDAeBgNVBAMMF0V4YW1wbGUgQXV0b21hdGlvbiBHbWJIMIIBIjANBgkqhkiG9w0BAQEFAAOCAQ8AMIIBCgKCAQEAokzIsZUU2X2SJ8xBMyXdoH0jG1UCG1NgVIyrB5bFFujS34v/DY3ZjFGg/V//6z7rGOJNaDnOmoeQRcFKSXXGl+jy2hnjPKm0zzVhaMifMAnKNO7VJLSqkwlDfPyq0VNH90mLHS7JJXn349TpPZJJHUkT13EHRNR0uk5KJe1oCyMOFy9/8FvIs7ddtabapIo5OBW/qH1ZYCU76YHd5jBik+SiosfVXqAHspPp4aMLYCMwCdfPD/XXo/XaLRxuG0DNzBalpcZECOGJ1qRvLM+Ef3FTOo8rff6wyTLeMgFkYNsitHmxavRJs9dXmzsVOs0/Q7RzGZB3CfIIj/96E1XZxQIDAQABo1MwUTAdBgNVHQ4EFgQUq9L2JkXzK3WIs5HS3YY12pOCGcYwHwYDVR0jBBgwFoAUq9L2JkXzK3WIs5HS3YY12pOCGcYwDwYDVR0TAQH/BAUwAwEB/zANBgkqhkiG9w0BAQsFAAOCAQEARRyHnRbJ8iF2kiCEf98skyUzcud8XfZaKJ0bG91Z0aywIAuswkQDrpWkTgthCHjQoYnm2WWjrsQCe7f2KFsIOrAYu7+hFPz+UetqGlIB61n2gxfIQO3O3f3S1Br0AsKVrsL7CtOJG1Y0dOw9q4r7+X7hM4l4odt31o6nGGXZ+uFcLfzZxBJKq2b31VXpb/2W5iwDJKLHmjD4JEcJhELT02ywnHmQ+ub/7t4PX257A2znV4rXSR527OL28qKaiTJl0XNw1qSU3BgpjaaOPFbhaCzlODFy8NdBiYCZ62G+aqmpHKFk/zCQkMmGuVOw4h9b6rU35dRiT+JK0A9aQ4ByOw==";
 
         /// <summary>
         /// Mono cannot build the user-name binding, so the channel is made with a plain binding to

@@ -6,8 +6,8 @@ using System.Security.Cryptography.X509Certificates;
 namespace BelneVel.OnlineServicesFacade.Security
 {
     /// <summary>
-    /// Accepts a client certificate only when its issuer distinguished name equals the configured
-    /// string.
+    /// Accepts a client certificate only when it chains to a trusted root and its issuer
+    /// distinguished name equals the configured string.
     /// </summary>
     public class CertificateValidationByIssuer : X509CertificateValidator
     {
@@ -41,6 +41,15 @@ namespace BelneVel.OnlineServicesFacade.Security
             if (issuerName != issuer)
             {
                 throw new SecurityTokenValidationException("Client certificate is not valid.");
+            }
+            // The name alone proves nothing: signatures, validity periods and revocation are
+            // checked along the chain to a trusted root.
+            using (var chain = new X509Chain())
+            {
+                if (!chain.Build(certificate))
+                {
+                    throw new SecurityTokenValidationException("Client certificate is not valid.");
+                }
             }
         }
     }
