@@ -143,6 +143,17 @@ namespace BelneVel.OnlineServicesFacade
             {
                 this.DisposeProxy(proxy);
                 this.requestToProxy.Remove(requestName);
+
+                // The disposed proxy must not be handed out again; the next request creates a new one.
+                if (Equals(proxy, this.defaultProxy))
+                {
+                    this.defaultProxy = null;
+                }
+
+                if (Equals(proxy, this.secureProxy))
+                {
+                    this.secureProxy = null;
+                }
             }
         }
 
@@ -312,7 +323,11 @@ namespace BelneVel.OnlineServicesFacade
             this.proxyToRequests.Remove(proxy);
             foreach (var request in requests)
             {
-                this.requestToProxy.Remove(request);
+                // A stale name that now maps to the other proxy keeps that mapping.
+                if (this.requestToProxy.TryGetValue(request, out var current) && Equals(current, proxy))
+                {
+                    this.requestToProxy.Remove(request);
+                }
             }
         }
 

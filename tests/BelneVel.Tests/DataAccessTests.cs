@@ -159,6 +159,22 @@ namespace BelneVel.Tests
         }
 
         [Fact]
+        public void RemovingTheProxyOfARequestLetsTheNextRequestMakeANewOne()
+        {
+            using (new StandIn("--id R1 --cell C1 " + Port))
+            {
+                var cache = new ProxyCache<IAsyncDataAccessService>(new ProxyFactory<IAsyncDataAccessService>(Target(), "DataAccess", ProxySettings.Default()), null);
+                var handler = new InvocationHandler<IAsyncDataAccessService>(cache, true);
+                var read = new RequestReadDataAccess { Identifiers = new[] { new DataIdentifier("a") } };
+                handler.ExecuteRequest(p => p.Read(read), "Read", false);
+
+                cache.RemoveProxyForRequest("Read");
+
+                Assert.False(handler.ExecuteRequest(p => p.Read(read), "Read", false).DataValues.Single().Exists);
+            }
+        }
+
+        [Fact]
         public void ServiceFaultsBecomeOnlineServiceFaultExceptions()
         {
             using (new StandIn("--id R1 --cell C1 " + Port))
