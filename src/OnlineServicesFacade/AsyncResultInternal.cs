@@ -26,8 +26,9 @@ namespace BelneVel.OnlineServicesFacade
 
         public object AsyncState
         {
-            // A null inner state falls back to the state of the wrapped result.
-            get { return innerState ?? OriginalResult.AsyncState; }
+            // With a callback, WCF carries the AsyncStateInternal, which holds the caller's state;
+            // otherwise a null inner state falls back to the state of the wrapped result.
+            get { return OriginalResult.AsyncState is AsyncStateInternal state ? state.OriginalState : innerState ?? OriginalResult.AsyncState; }
         }
 
         public WaitHandle AsyncWaitHandle
