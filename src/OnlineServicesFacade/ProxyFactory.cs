@@ -143,6 +143,9 @@ namespace BelneVel.OnlineServicesFacade
             // CreateChannel does not connect; connection failures surface on the first call.
             var proxy = channelFactory.CreateChannel();
 
+            // Each proxy has a factory of its own, which is released together with the proxy.
+            ((ICommunicationObject)proxy).Closed += (sender, args) => channelFactory.Abort();
+
             // Notify listeners that we have created a proxy
             this.ProxyCreated?.Invoke(this, new ProxyEventArgs<T>(proxy));
 
@@ -178,6 +181,9 @@ namespace BelneVel.OnlineServicesFacade
             channelFactory.Endpoint.Behaviors.Add(new CultureBehavior());
 
             var proxy = channelFactory.CreateChannel();
+
+            // Each proxy has a factory of its own, which is released together with the proxy.
+            ((ICommunicationObject)proxy).Closed += (sender, args) => channelFactory.Abort();
 
             // Notify listeners that we have created a proxy
             this.ProxyCreated?.Invoke(this, new ProxyEventArgs<T>(proxy));
