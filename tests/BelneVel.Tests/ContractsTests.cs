@@ -134,6 +134,13 @@ namespace BelneVel.Tests
             Assert.Equal(new System.Version(0, 0, 0, 0), new FullDeviceInfo().GetVersion());
             Assert.Throws<ArgumentException>(() => new FullDeviceInfo { Version = "2" }.GetVersion());
         }
+
+        [Fact]
+        public void CloneCopiesTheFirmwareType()
+        {
+            var clone = (FullDeviceInfo)new FullDeviceInfo("id") { FirmwareType = "KRC" }.Clone();
+            Assert.Equal("KRC", clone.FirmwareType);
+        }
     }
 
     public class LocalizedDescriptionTests

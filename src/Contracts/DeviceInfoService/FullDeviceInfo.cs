@@ -121,6 +121,7 @@ namespace BelneVel.Contracts.DeviceInfoService
             this.Type = source.Type;
             this.Version = source.Version;
             this.Manufacturer = source.Manufacturer;
+            this.FirmwareType = source.FirmwareType;
             this.FirmwareVersion = source.FirmwareVersion;
             this.FirmwareVersionAppendix = source.FirmwareVersionAppendix;
             this.Name = source.Name;
