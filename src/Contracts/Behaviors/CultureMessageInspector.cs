@@ -31,14 +31,16 @@ namespace BelneVel.Contracts.Behaviors
                                       IClientChannel channel,
                                       InstanceContext instanceContext)
     {
+      // The thread's own culture goes to BeforeSendReply, which puts it back for the next request.
+      var threadCulture = Thread.CurrentThread.CurrentUICulture;
       SetCultureFromHeader(request.Headers);
-      // ReSharper disable once AssignNullToNotNullAttribute
-      return null;
+      return threadCulture;
     }
 
     public void BeforeSendReply(ref Message reply,
                                 object correlationState)
     {
+      Thread.CurrentThread.CurrentUICulture = (CultureInfo)correlationState;
     }
 
     /// <summary>
