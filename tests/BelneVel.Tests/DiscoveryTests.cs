@@ -88,6 +88,8 @@ namespace BelneVel.Tests
             {
                 Assert.Throws<ArgumentNullException>(() => finder.Probe(null, TimeSpan.FromSeconds(1)));
                 Assert.Throws<ArgumentOutOfRangeException>(() => finder.Probe(DeviceFilter.All, TimeSpan.Zero));
+                // The find's timer cannot take this duration: the probe fails instead of finding nothing.
+                Assert.Throws<ArgumentOutOfRangeException>(() => finder.Probe(DeviceFilter.All, TimeSpan.MaxValue));
                 Assert.Throws<ArgumentException>(() => finder.EndProbe(new Action(() => { }).BeginInvoke(null, null)));
             }
         }

@@ -306,11 +306,11 @@ namespace BelneVel.DiscoveryService.Client
                 SendProbe(context);
                 context.StartTimer(TimerExpired);
             }
-            catch
+            catch (Exception error)
             {
-                // Removes the find and disposes any hosts already opened before passing the error
-                // on.
-                CompleteFind(context);
+                // Removes the find and disposes any hosts already opened; the error completes the
+                // find, so EndProbe rethrows it.
+                CompleteFind(context, error);
                 throw;
             }
         }
