@@ -220,9 +220,12 @@ namespace BelneVel.DiscoveryService.Client
         private void CompleteFind(FindContext context, Exception error)
         {
             // RemoveFind succeeds once per find, so a timeout racing a cancel completes it only
-            // once.
-            if (!findCorrelator.RemoveFind(context))
-                return;
+            // once. The context lock waits for a match being added, as ProbeMatchOperation takes it.
+            lock (context)
+            {
+                if (!findCorrelator.RemoveFind(context))
+                    return;
+            }
             context.StopTimer();
             context.AsyncResult.Complete(error);
 
