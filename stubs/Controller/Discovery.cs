@@ -45,7 +45,7 @@ namespace BelneVel.Stubs.Controller
 
         private static string NewId()
         {
-            return "urn:uuid" + Guid.NewGuid();
+            return "urn:uuid:" + Guid.NewGuid();
         }
 
         private void Announce(MessageType type)

@@ -27,7 +27,7 @@ namespace BelneVel.DiscoveryService.Client
         {
             ReceiveHostList = new List<UdpReceiveServiceHost>();
             // New for every find; it is both the correlation key and the probe's MessageID.
-            FindId = "urn:uuid" + Guid.NewGuid().ToString();
+            FindId = "urn:uuid:" + Guid.NewGuid().ToString();
             FindDuration = findDuration;
             Results = new List<DeviceInfo>();
         }
