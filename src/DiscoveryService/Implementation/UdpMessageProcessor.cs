@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
 using System.Net;
 
 using JetBrains.Annotations;
@@ -79,7 +81,7 @@ namespace BelneVel.DiscoveryService.Implementation
 		/// <summary>
 		/// IDs starting with "urn:uuid" are keyed alone. Other IDs get the sender endpoint
 		/// appended, so equal IDs from two senders count as different messages. The list is static
-		/// and shared by every host.
+		/// and shared by every host, so it is locked.
 		/// </summary>
 		private static bool IsDuplicate(string messageID, string remoteEndpoint)
 		{
@@ -90,17 +92,20 @@ namespace BelneVel.DiscoveryService.Implementation
 				key += remoteEndpoint;
 			}
 
-			if (messageList.Contains(key))
+			lock (messageList)
 			{
-				return true;
-			}
+				if (messageList.Contains(key))
+				{
+					return true;
+				}
 
-			messageList.Add(key);
-			// When the 40th key is added, the oldest is dropped, so at most 39 recent keys are
-			// remembered.
-			if (messageList.Count >= MessageBufferSize)
-			{
-				messageList.RemoveAt(0);
+				messageList.Add(key);
+				// When the 40th key is added, the oldest is dropped, so at most 39 recent keys are
+				// remembered.
+				if (messageList.Count >= MessageBufferSize)
+				{
+					messageList.RemoveAt(0);
+				}
 			}
 
 			return false;
@@ -144,8 +149,9 @@ namespace BelneVel.DiscoveryService.Implementation
 			{
 				return host.Service.ServiceOperations[request.Action](request);
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				Trace.WriteLine(string.Format(CultureInfo.InvariantCulture, "UdpMessageProcessor: {0} failed: {1}", request.Action, ex));
 			}
 			return null;
 		}
