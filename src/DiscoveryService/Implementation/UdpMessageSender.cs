@@ -87,7 +87,7 @@ namespace BelneVel.DiscoveryService.Implementation
 
 		/// <summary>
 		/// An empty address set sends nothing. One socket is made per address, and addresses whose
-		/// socket setup throws a SocketException are skipped. Every socket in the list is closed in
+		/// socket setup throws a SocketException are skipped, their socket closed. Every socket in the list is closed in
 		/// finally, even if sending throws.
 		/// </summary>
 		private static void SendBroadcastMessage([NotNull] byte[] buffer, [NotNull] ICollection<IPAddress> addresses)
@@ -112,9 +112,10 @@ namespace BelneVel.DiscoveryService.Implementation
 			{
 				foreach (IPAddress address in addresses)
 				{
+					UdpSocket udpClient = null;
 					try
 					{
-						var udpClient = new UdpSocket(address.AddressFamily, SocketType.Dgram);
+						udpClient = new UdpSocket(address.AddressFamily, SocketType.Dgram);
 						// MulticastInterface selects the outgoing adapter by its address, so each
 						// socket sends through its own interface. TTL 10 lets packets pass up to
 						// 10 routers.
@@ -124,6 +125,7 @@ namespace BelneVel.DiscoveryService.Implementation
 					}
 					catch (SocketException)
 					{
+						udpClient?.Close();
 					}
 				}
 

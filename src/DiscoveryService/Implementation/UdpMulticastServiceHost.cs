@@ -50,15 +50,17 @@ namespace BelneVel.DiscoveryService.Implementation
 			{
 				// Elsewhere than on Windows a socket bound to a unicast address gets no group traffic.
 				socket2.Bind(Environment.OSVersion.Platform == PlatformID.Win32NT ? LocalEndPoint : new IPEndPoint(IPAddress.Any, LocalEndPoint.Port));
+
+				// Joining the group on the bound interface address needs the socket already bound.
+				var membership = new MulticastOption(UdpMessageSender.MulticastAddress, LocalEndPoint.Address);
+				socket2.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, membership);
 			}
 			catch (SocketException)
 			{
+				socket2.Close();
 				throw;
 			}
 
-			// Joining the group on the bound interface address needs the socket already bound.
-			var membership = new MulticastOption(UdpMessageSender.MulticastAddress, LocalEndPoint.Address);
-			socket2.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, membership);
 			return socket2;
 		}
 

@@ -23,13 +23,21 @@ namespace BelneVel.DiscoveryService.Implementation
 		protected override UdpSocket GetReceiveSocket()
 		{
 			var socket2 = new UdpSocket(AddressFamily.InterNetwork, SocketType.Dgram);
-			socket2.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-			// 4096*5 = 20480 bytes, the same receive buffer size as the multicast host.
-			socket2.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveBuffer, 4096*5);
-			socket2.Bind(LocalEndPoint);
-			// Interface and TTL are set after Bind, matching the sender's multicast settings.
-			socket2.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastInterface, LocalEndPoint.Address.GetAddressBytes());
-			socket2.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastTimeToLive, UdpMessageSender.DefaultTimeToLive);
+			try
+			{
+				socket2.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+				// 4096*5 = 20480 bytes, the same receive buffer size as the multicast host.
+				socket2.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveBuffer, 4096*5);
+				socket2.Bind(LocalEndPoint);
+				// Interface and TTL are set after Bind, matching the sender's multicast settings.
+				socket2.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastInterface, LocalEndPoint.Address.GetAddressBytes());
+				socket2.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastTimeToLive, UdpMessageSender.DefaultTimeToLive);
+			}
+			catch (SocketException)
+			{
+				socket2.Close();
+				throw;
+			}
 			return socket2;
 		}
 	}
