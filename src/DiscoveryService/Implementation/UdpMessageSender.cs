@@ -87,8 +87,8 @@ namespace BelneVel.DiscoveryService.Implementation
 
 		/// <summary>
 		/// An empty address set sends nothing. One socket is made per address, and addresses whose
-		/// socket setup throws a SocketException are skipped, their socket closed. Every socket in the list is closed in
-		/// finally, even if sending throws.
+		/// socket setup throws a SocketException are skipped, their socket closed. Every socket in
+		/// the list is closed in finally, even if sending throws.
 		/// </summary>
 		private static void SendBroadcastMessage([NotNull] byte[] buffer, [NotNull] ICollection<IPAddress> addresses)
 		{
