@@ -13,7 +13,7 @@ namespace BelneVel.DiscoveryService.Client
 
 		void RaiseByeEvent(DiscoveryEventArgs byeEventArgs);
 
-		void RaiseHelloEvent(DiscoveryEventArgs halloEventArgs);
+		void RaiseHelloEvent(DiscoveryEventArgs helloEventArgs);
 	}
 
 	/// <summary>

@@ -3,10 +3,10 @@ namespace BelneVel.DiscoveryService.Implementation
 	internal interface ITransportMessageProcessor
 	{
 		/// <summary>
-		/// UdpMessageProcessor runs on the caller's thread when synchron is true and queues
+		/// UdpMessageProcessor runs on the caller's thread when synchronous is true and queues
 		/// otherwise. The parameterless overload there passes false.
 		/// </summary>
-		void ProcessRequest(bool synchron);
+		void ProcessRequest(bool synchronous);
 
 		void ProcessRequest();
 	}

@@ -46,11 +46,11 @@ namespace BelneVel.DiscoveryService.Implementation
 		}
 
 		/// <summary>
-		/// With synchron false, the work is queued through delegate BeginInvoke so the caller's
+		/// With synchronous false, the work is queued through delegate BeginInvoke so the caller's
 		/// receive loop is not held up. With true, it runs on the calling thread, including any
 		/// reply pauses.
 		/// </summary>
-		public void ProcessRequest(bool synchron)
+		public void ProcessRequest(bool synchronous)
 		{
 			var ps = new ProcessAsync(
 				() =>
@@ -64,7 +64,7 @@ namespace BelneVel.DiscoveryService.Implementation
 					}
 				});
 
-			if (synchron)
+			if (synchronous)
 			{
 				ps();
 			}

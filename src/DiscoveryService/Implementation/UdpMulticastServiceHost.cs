@@ -42,26 +42,26 @@ namespace BelneVel.DiscoveryService.Implementation
 
 		protected override UdpSocket GetReceiveSocket()
 		{
-			var socket2 = new UdpSocket(AddressFamily.InterNetwork, SocketType.Dgram);
+			var socket = new UdpSocket(AddressFamily.InterNetwork, SocketType.Dgram);
 			// ReuseAddress lets several hosts on this machine bind the same port.
-			socket2.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-			socket2.ReceiveBufferSize = 20480;
+			socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+			socket.ReceiveBufferSize = 20480;
 			try
 			{
 				// Elsewhere than on Windows a socket bound to a unicast address gets no group traffic.
-				socket2.Bind(Environment.OSVersion.Platform == PlatformID.Win32NT ? LocalEndPoint : new IPEndPoint(IPAddress.Any, LocalEndPoint.Port));
+				socket.Bind(Environment.OSVersion.Platform == PlatformID.Win32NT ? LocalEndPoint : new IPEndPoint(IPAddress.Any, LocalEndPoint.Port));
 
 				// Joining the group on the bound interface address needs the socket already bound.
 				var membership = new MulticastOption(UdpMessageSender.MulticastAddress, LocalEndPoint.Address);
-				socket2.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, membership);
+				socket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, membership);
 			}
 			catch (SocketException)
 			{
-				socket2.Close();
+				socket.Close();
 				throw;
 			}
 
-			return socket2;
+			return socket;
 		}
 
 		#region Constants, Fields, Delegates, Events and Enums

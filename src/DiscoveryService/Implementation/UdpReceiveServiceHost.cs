@@ -22,23 +22,23 @@ namespace BelneVel.DiscoveryService.Implementation
 
 		protected override UdpSocket GetReceiveSocket()
 		{
-			var socket2 = new UdpSocket(AddressFamily.InterNetwork, SocketType.Dgram);
+			var socket = new UdpSocket(AddressFamily.InterNetwork, SocketType.Dgram);
 			try
 			{
-				socket2.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+				socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
 				// 4096*5 = 20480 bytes, the same receive buffer size as the multicast host.
-				socket2.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveBuffer, 4096*5);
-				socket2.Bind(LocalEndPoint);
+				socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveBuffer, 4096*5);
+				socket.Bind(LocalEndPoint);
 				// Interface and TTL are set after Bind, matching the sender's multicast settings.
-				socket2.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastInterface, LocalEndPoint.Address.GetAddressBytes());
-				socket2.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastTimeToLive, UdpMessageSender.DefaultTimeToLive);
+				socket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastInterface, LocalEndPoint.Address.GetAddressBytes());
+				socket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.MulticastTimeToLive, UdpMessageSender.DefaultTimeToLive);
 			}
 			catch (SocketException)
 			{
-				socket2.Close();
+				socket.Close();
 				throw;
 			}
-			return socket2;
+			return socket;
 		}
 	}
 }

@@ -157,7 +157,7 @@ namespace BelneVel.DiscoveryService.Implementation
 			try
 			{
 				EndPoint remoteEP;
-				int chars;
+				int bytesReceived;
 				lock (ThisLock)
 				{
 					if (IsDisposed)
@@ -168,7 +168,7 @@ namespace BelneVel.DiscoveryService.Implementation
 					remoteEP = CreateDummyEndPoint(UdpSocket);
 					try
 					{
-						chars = ((UdpSocket != null) && (!UdpSocket.IsDisposed)) ? UdpSocket.EndReceiveFrom(result, ref remoteEP) : 0;
+						bytesReceived = ((UdpSocket != null) && (!UdpSocket.IsDisposed)) ? UdpSocket.EndReceiveFrom(result, ref remoteEP) : 0;
 					}
 					catch (SocketException ex)
 					{
@@ -178,19 +178,18 @@ namespace BelneVel.DiscoveryService.Implementation
 						{
 							throw;
 						}
-						chars = 0;
+						bytesReceived = 0;
 					}
 				}
 
-				// IgnorRequestFromThisIP returns true when the datagram should be handled.
-				if ((!IsDisposed) && (chars > 0) && (IgnorRequestFromThisIP(remoteEP)))
+				if ((!IsDisposed) && (bytesReceived > 0) && (AcceptsRequestFrom(remoteEP)))
 				{
 					try
 					{
 						// The packet is copied out because mainBuffer is reused by the next
 						// receive.
-						var packet = new byte[chars];
-						Array.Copy(mainBuffer, packet, chars);
+						var packet = new byte[bytesReceived];
+						Array.Copy(mainBuffer, packet, bytesReceived);
 						ITransportMessageProcessor handler = new UdpMessageProcessor(this, packet, (IPEndPoint) remoteEP);
 						// A synchronous completion is already inside the loop, so its processing
 						// is queued. An asynchronous completion is processed on the callback
@@ -209,7 +208,7 @@ namespace BelneVel.DiscoveryService.Implementation
 			}
 		}
 
-		private bool IgnorRequestFromThisIP(EndPoint endPoint)
+		private bool AcceptsRequestFrom(EndPoint endPoint)
 		{
 			if (IgnoreRequestFromLocalIP)
 			{
@@ -247,21 +246,20 @@ namespace BelneVel.DiscoveryService.Implementation
 		[CanBeNull]
 		private IAsyncResult ReceiveResult()
 		{
-			IAsyncResult result = null;
 			// The lock keeps the socket from closing between the checks and BeginReceiveFrom.
 			lock (ThisLock)
 			{
 				if (IsDisposed)
 				{
-					return result;
+					return null;
 				}
 				if (UdpSocket == null)
 				{
-					return result;
+					return null;
 				}
 				if (UdpSocket.IsDisposed)
 				{
-					return result;
+					return null;
 				}
 				EndPoint remoteEP = CreateDummyEndPoint(UdpSocket);
 				return UdpSocket.BeginReceiveFrom(mainBuffer, 0, mainBuffer.Length, SocketFlags.None, ref remoteEP, OnReceive, null);
