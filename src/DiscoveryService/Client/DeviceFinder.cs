@@ -99,7 +99,7 @@ namespace BelneVel.DiscoveryService.Client
             // The async result is created and linked to the context before the find starts on a
             // pool thread, so BeginProbe returns at once and CompleteFind always has a result to
             // complete.
-            new Action<ProbeContext>(c => StartFind(probeContext)).BeginInvoke(probeContext, null, null);
+            new Action<ProbeContext>(StartFind).BeginInvoke(probeContext, null, null);
             return findAsyncResult;
         }
 
@@ -148,10 +148,8 @@ namespace BelneVel.DiscoveryService.Client
 
         void IFinder.ProbeMatchOperation(Request message)
         {
-            ProbeContext probeContext;
             // Null when the reply is not a ProbeMatch or its probe is unknown or finished.
-            if (ValidateResponseMessage(message) is ProbeContext context &&
-                (probeContext = context) != null && message != null)
+            if (ValidateResponseMessage(message) is ProbeContext probeContext && message != null)
             {
                 lock (probeContext)
                 {
@@ -213,8 +211,7 @@ namespace BelneVel.DiscoveryService.Client
         {
             // FindId becomes the MessageID, so matches can be correlated by RelatesTo.
             var request = new Request(context.FindId, MessageType.Probe, context.Probe);
-            var buffer = MessageEncoder.SerializeToBuffer(request);
-            return buffer;
+            return MessageEncoder.SerializeToBuffer(request);
         }
 
         private void CompleteFind(FindContext context, Exception error)
@@ -258,7 +255,6 @@ namespace BelneVel.DiscoveryService.Client
                 }
                 catch (SocketException socketException)
                 {
-                    var message = $"Cannot init DeviceFinder for local address {localAddress}! Reason: {socketException.Message}";
                     Console.WriteLine(socketException);
                 }
             }
@@ -291,7 +287,6 @@ namespace BelneVel.DiscoveryService.Client
                 catch (SocketException socketException)
                 {
                     // A failing address is skipped; the probe goes out on the others.
-                    var message = $"Cannot sent probe from DeviceFinder for local address {localAddress}! Reason: {socketException.Message}";
                     Console.WriteLine(socketException);
                 }
             }
@@ -333,10 +328,7 @@ namespace BelneVel.DiscoveryService.Client
             // Both ids must be present; MessageID is not used further.
             if ((relatesTo == null) || (messageId == null))
                 return null;
-            var findContext = findCorrelator.LookupFind(relatesTo);
-            if (findContext == null)
-                return null;
-            return findContext;
+            return findCorrelator.LookupFind(relatesTo);
         }
     }
 }

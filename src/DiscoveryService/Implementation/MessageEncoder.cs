@@ -72,9 +72,7 @@ namespace BelneVel.DiscoveryService.Implementation
         public static string SerializeToString<T>(T instance)
             where T : class
         {
-            var instance1 = SerializeToBuffer(instance);
-            var str = Encoding.UTF8.GetString(instance1);
-            return str;
+            return Encoding.UTF8.GetString(SerializeToBuffer(instance));
         }
     }
 }

@@ -52,25 +52,24 @@ namespace BelneVel.DiscoveryService.Implementation
 		/// </summary>
 		public void ProcessRequest(bool synchronous)
 		{
-			var ps = new ProcessAsync(
+			var process = new ProcessAsync(
 				() =>
 				{
 					byte[] resp = ProcessRequestMessage();
 					// Other host types run the operation but send nothing back.
-					if ((resp != null) && (!host.IsDisposed) && (host is UdpMulticastServiceHost))
+					if ((resp != null) && (!host.IsDisposed) && (host is UdpMulticastServiceHost mcastHost))
 					{
-						var mcastHost = (UdpMulticastServiceHost) host;
 						mcastHost.SendMessage(remoteEndPoint, resp);
 					}
 				});
 
 			if (synchronous)
 			{
-				ps();
+				process();
 			}
 			else
 			{
-				ps.BeginInvoke(null, null);
+				process.BeginInvoke(null, null);
 			}
 		}
 
