@@ -17,7 +17,7 @@ namespace BelneVel.DiscoveryService.Client
 	}
 
 	/// <summary>
-	/// Callback when an incremental result from Finder.FindAsync is available.
+	/// Callback when an incremental result from DeviceFinder.BeginProbe is available.
 	/// </summary>
 	/// <param name="device">The discovered device.</param>
 	public delegate void IncrementalResultsCallback(DeviceInfo device);
