@@ -387,9 +387,7 @@ namespace BelneVel.Contracts
             // A null Name or Version becomes empty text. The invariant culture keeps the output
             // the same under every UI culture. For example, Name "Cell" with Version 1.2.3 gives
             // "Cell V1.2.3", and when both are null the result is " V".
-            string tmpName = (Name != null) ? Name : "";
-            string tmpVersion = (Version != null) ? Version.ToString() : "";
-            return String.Format(CultureInfo.InvariantCulture, "{0} V{1}", tmpName, tmpVersion);
+            return String.Format(CultureInfo.InvariantCulture, "{0} V{1}", Name, Version);
         }
 
         /// <summary>

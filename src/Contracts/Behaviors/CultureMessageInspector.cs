@@ -13,10 +13,10 @@ namespace BelneVel.Contracts.Behaviors
     {
       // Sends only the culture name. The header name and namespace must match the ones
       // SetCultureFromHeader looks for.
-      var headerUuid = new MessageHeader<string>(Thread.CurrentThread.CurrentUICulture.Name)
+      var cultureHeader = new MessageHeader<string>(Thread.CurrentThread.CurrentUICulture.Name)
         .GetUntypedHeader("CurrentUICulture", "BelneVel.Contracts");
 
-      request.Headers.Add(headerUuid);
+      request.Headers.Add(cultureHeader);
 
       // ReSharper disable once AssignNullToNotNullAttribute
       return null;

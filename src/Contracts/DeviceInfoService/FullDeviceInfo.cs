@@ -111,7 +111,7 @@ namespace BelneVel.Contracts.DeviceInfoService
         /// </summary>
         /// <param name="source">The source.</param>
         public FullDeviceInfo(FullDeviceInfo source)
-            : base((DeviceInfo)source)
+            : base(source)
         {
             // The array is cloned so the copy and the source do not share one CellMembers
             // instance.

@@ -3,7 +3,7 @@ namespace BelneVel.Contracts.Security
     using System.ServiceModel;
 
     /// <summary>
-    /// Contains the request for the <see cref="ISecurity.GetRoleNames">GetRoleNames</see> method.
+    /// Contains the request for the <see cref="IRolesService.GetRoles">GetRoles</see> method.
     /// </summary>
     [MessageContract]
     public class GetRolesRequest

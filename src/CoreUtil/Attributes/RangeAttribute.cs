@@ -10,10 +10,10 @@ namespace BelneVel.CoreUtil.Attributes
 	public class RangeAttribute : Attribute
 	{
 		public RangeAttribute(
-			[CanBeNegativeAttribute, CanBeZeroAttribute]
+			[CanBeNegative, CanBeZero]
 			long minValue,
-			[CanBeNegativeAttribute, CanBeZeroAttribute]
-			[MustBeGreaterThanOrEqualToAttribute("minValue")]
+			[CanBeNegative, CanBeZero]
+			[MustBeGreaterThanOrEqualTo("minValue")]
 			long maxValue)
 		{
 			if (minValue > maxValue)

@@ -35,7 +35,7 @@ namespace BelneVel.CoreUtil.ExceptionHandling
 		[DataMember]
 		public int Code { get; set; }
 
-		public System.Runtime.Serialization.ExtensionDataObject ExtensionData { get; set; }
+		public ExtensionDataObject ExtensionData { get; set; }
 
 		[DataMember]
 		public Dictionary<string, string> ItemList { get; set; }
