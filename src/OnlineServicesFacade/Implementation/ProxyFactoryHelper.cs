@@ -13,13 +13,11 @@ namespace BelneVel.OnlineServicesFacade.Implementation
         /// </summary>
         internal static EndpointAddress CreateEndpoint(string protocol, string address, int port, string endpointName)
         {
-            EndpointAddress endpoint = new EndpointAddress(CreateUrl(protocol, address, port, endpointName));
-            return endpoint;
+            return new EndpointAddress(CreateUrl(protocol, address, port, endpointName));
         }
         internal static Uri CreateUrl(string scheme, string host, int port, string endpointName)
         {
-            UriBuilder uriBuilder = new UriBuilder(scheme, host, port, endpointName);
-            Uri serviceUrl = uriBuilder.Uri;
+            Uri serviceUrl = new UriBuilder(scheme, host, port, endpointName).Uri;
 
 
             // Only the exact ":0/" text is removed, so the scheme's default port applies; any
