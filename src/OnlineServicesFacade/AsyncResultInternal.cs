@@ -9,26 +9,19 @@ namespace BelneVel.OnlineServicesFacade
     /// </summary>
     internal class AsyncResultInternal : IAsyncResult, IDisposable
     {
-        private readonly object innerState;
         private bool disposed;
 
         internal AsyncResultInternal(IAsyncResult asyncResult, object tag)
-            : this(asyncResult, null, tag)
-        {
-        }
-
-        internal AsyncResultInternal(IAsyncResult asyncResult, object innerState, object tag)
         {
             OriginalResult = asyncResult;
-            this.innerState = innerState;
             Tag = tag;
         }
 
         public object AsyncState
         {
             // With a callback, WCF carries the AsyncStateInternal, which holds the caller's state;
-            // otherwise a null inner state falls back to the state of the wrapped result.
-            get { return OriginalResult.AsyncState is AsyncStateInternal state ? state.OriginalState : innerState ?? OriginalResult.AsyncState; }
+            // otherwise the caller's state is the state of the wrapped result.
+            get { return OriginalResult.AsyncState is AsyncStateInternal state ? state.OriginalState : OriginalResult.AsyncState; }
         }
 
         public WaitHandle AsyncWaitHandle

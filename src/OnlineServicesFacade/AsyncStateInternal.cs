@@ -23,7 +23,7 @@ namespace BelneVel.OnlineServicesFacade
         internal void InvokeOriginalCallback(IAsyncResult asyncResult)
         {
             // The caller's callback sees their own state in AsyncState, not this internal object.
-            var wrapper = new AsyncResultInternal(asyncResult, OriginalState, InternalState);
+            var wrapper = new AsyncResultInternal(asyncResult, InternalState);
             OriginalCallback?.Invoke(wrapper);
         }
     }

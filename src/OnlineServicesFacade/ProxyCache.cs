@@ -143,17 +143,6 @@ namespace BelneVel.OnlineServicesFacade
             {
                 this.DisposeProxy(proxy);
                 this.requestToProxy.Remove(requestName);
-
-                // The disposed proxy must not be handed out again; the next request creates a new one.
-                if (Equals(proxy, this.defaultProxy))
-                {
-                    this.defaultProxy = null;
-                }
-
-                if (Equals(proxy, this.secureProxy))
-                {
-                    this.secureProxy = null;
-                }
             }
         }
 
@@ -295,6 +284,17 @@ namespace BelneVel.OnlineServicesFacade
             // Cache entries are removed even when closing failed, so a broken proxy is never
             // handed out again.
             this.RemoveProxy(proxy);
+
+            // Nor through the default or secure field; the next request creates a new proxy.
+            if (Equals(proxy, this.defaultProxy))
+            {
+                this.defaultProxy = null;
+            }
+
+            if (Equals(proxy, this.secureProxy))
+            {
+                this.secureProxy = null;
+            }
 
             if (proxy is IDisposable disposableProxy)
             {
