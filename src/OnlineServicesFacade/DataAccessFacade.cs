@@ -86,8 +86,7 @@ namespace BelneVel.OnlineServicesFacade
             finally
             {
                 // The request stored as Tag is released even when the End call throws.
-                var disposable = resultWrapper.Tag as IDisposable;
-                disposable?.Dispose();
+                (resultWrapper.Tag as IDisposable)?.Dispose();
             }
         }
 
@@ -107,8 +106,7 @@ namespace BelneVel.OnlineServicesFacade
             }
             finally
             {
-                var disposable = asyncResult.Tag as IDisposable;
-                disposable?.Dispose();
+                (asyncResult.Tag as IDisposable)?.Dispose();
             }
         }
 

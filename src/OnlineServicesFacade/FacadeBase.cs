@@ -212,8 +212,8 @@ namespace BelneVel.OnlineServicesFacade
 		/// </summary>
 		protected void OnInvocationCompleted(IAsyncResult asyncResult)
 		{
-			var internalResult = asyncResult.AsyncState as AsyncStateInternal;
-			internalResult?.InvokeOriginalCallback(asyncResult);
+			var internalState = asyncResult.AsyncState as AsyncStateInternal;
+			internalState?.InvokeOriginalCallback(asyncResult);
 		}
 	}
 }
