@@ -50,10 +50,9 @@ namespace BelneVel.DiscoveryService.Client
         {
             if (findId == null)
                 throw new ArgumentNullException(nameof(findId));
-            FindContext findContext = null;
             lock (activeFindTable)
             {
-                activeFindTable.TryGetValue(findId, out findContext);
+                activeFindTable.TryGetValue(findId, out var findContext);
                 return findContext;
             }
         }

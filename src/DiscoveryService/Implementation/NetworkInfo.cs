@@ -25,8 +25,8 @@ namespace BelneVel.DiscoveryService.Implementation
                     continue;
                 if (!networkInterface.SupportsMulticast)
                     continue;
-                UnicastIPAddressInformationCollection unicastAddress = networkInterface.GetIPProperties().UnicastAddresses;
-                list.AddRange(unicastAddress.Where(ai => ai.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork).Select(ai => ai.Address));
+                UnicastIPAddressInformationCollection unicastAddresses = networkInterface.GetIPProperties().UnicastAddresses;
+                list.AddRange(unicastAddresses.Where(ai => ai.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork).Select(ai => ai.Address));
             }
             return list.ToArray();
         }

@@ -40,7 +40,7 @@ namespace BelneVel.DiscoveryService.Implementation
 				throw new ArgumentNullException(nameof(udpClients));
 			}
 
-			int maxDelayMilliseconds = 0;
+			int delayMilliseconds = 0;
 			int messageSize = message.Length;
 			for (int i = 0; i < maxRetransmissions; i++)
 			{
@@ -49,15 +49,15 @@ namespace BelneVel.DiscoveryService.Implementation
 				// 3. Don't exceed APP_MAX_DELAY (500ms).
 				if (i == 0)
 				{
-					maxDelayMilliseconds = Rnd.Next(50, 250);
+					delayMilliseconds = Rnd.Next(50, 250);
 				}
 				else
 				{
-					maxDelayMilliseconds *= 2;
-					maxDelayMilliseconds = maxDelayMilliseconds > 500 ? 500 : maxDelayMilliseconds;
+					delayMilliseconds *= 2;
+					delayMilliseconds = delayMilliseconds > 500 ? 500 : delayMilliseconds;
 				}
 
-				System.Threading.Thread.Sleep(maxDelayMilliseconds);
+				System.Threading.Thread.Sleep(delayMilliseconds);
 
 				var disposedClients = new List<UdpSocket>();
 				foreach (UdpSocket udpClient in udpClients)

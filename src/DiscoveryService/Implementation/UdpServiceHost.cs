@@ -139,7 +139,7 @@ namespace BelneVel.DiscoveryService.Implementation
 				{
 					EndReceive(receiveResult);
 				}
-				receiveResult = ReceiveResult();
+				receiveResult = BeginReceive();
 				if ((receiveResult == null) || (!receiveResult.CompletedSynchronously))
 				{
 					completedSynchronously = false;
@@ -232,7 +232,7 @@ namespace BelneVel.DiscoveryService.Implementation
 		{
 			try
 			{
-				IAsyncResult receiveResult = ReceiveResult();
+				IAsyncResult receiveResult = BeginReceive();
 				if ((receiveResult != null) && (receiveResult.CompletedSynchronously))
 				{
 					ContinueReceiving(receiveResult);
@@ -244,7 +244,7 @@ namespace BelneVel.DiscoveryService.Implementation
 		}
 
 		[CanBeNull]
-		private IAsyncResult ReceiveResult()
+		private IAsyncResult BeginReceive()
 		{
 			// The lock keeps the socket from closing between the checks and BeginReceiveFrom.
 			lock (ThisLock)
