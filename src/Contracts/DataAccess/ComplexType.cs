@@ -31,13 +31,12 @@ namespace BelneVel.Contracts.DataAccess
       {
         for (int i = 0; i < Elements.Length; i++)
         {
-          ComplexTypeElement ctElement = Elements[i];
           if (i > 0)
           {
             sb.Append(", ");
           }
 
-          sb.Append(ctElement);
+          sb.Append(Elements[i]);
         }
       }
 

@@ -52,14 +52,14 @@ namespace BelneVel.CoreUtil.Attributes
 		{
 			get
 			{
-				var rk = resourceKeyLong;
+				var detailedKey = resourceKeyLong;
 				// When no long key was given, both lookups use the short key.
 				if (String.IsNullOrEmpty(resourceKeyLong))
 				{
-					rk = resourceKey;
+					detailedKey = resourceKey;
 				}
 
-				var desc = resource.GetString(rk);
+				var desc = resource.GetString(detailedKey);
 				if (String.IsNullOrEmpty(desc))
 				{
 					desc = resource.GetString(resourceKey);
