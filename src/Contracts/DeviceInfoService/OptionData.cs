@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
+using BelneVel.Contracts.DeviceInfo;
 using BelneVel.Contracts.OptionPackage;
 using BelneVel.CoreUtil.Attributes;
 using System.Xml.Serialization;
@@ -27,7 +28,7 @@ namespace BelneVel.Contracts.DeviceInfoService
             this.UserAccessibleDirs = new List<DirTreeNode>();
 
             this.DependentOptions = new List<string>();
-            this.Dependencies = new List<BelneVel.Contracts.DeviceInfo.Dependency>();
+            this.Dependencies = new List<Dependency>();
         }
 
         /// <summary>
@@ -42,7 +43,7 @@ namespace BelneVel.Contracts.DeviceInfoService
             string versionName;
             // The input string is split into a Version and an appendix; the appendix text is kept
             // separately in VersionAppendix.
-            this.Version = BelneVel.Contracts.Version.ExtendedParse(version, out versionName);
+            this.Version = Version.ExtendedParse(version, out versionName);
             this.VersionAppendix = versionName;
         }
 
@@ -63,7 +64,7 @@ namespace BelneVel.Contracts.DeviceInfoService
             this.UserAccessibleDirs = source.UserAccessibleDirs != null ? source.UserAccessibleDirs.Select(n => new DirTreeNode(n)).ToList() : new List<DirTreeNode>();
             // Each dependency is copied through its own copy constructor, so the new option does
             // not share dependency objects with the source.
-            this.Dependencies = source.Dependencies != null ? source.Dependencies.Select(d => new BelneVel.Contracts.DeviceInfo.Dependency(d)).ToList() : new List<BelneVel.Contracts.DeviceInfo.Dependency>();
+            this.Dependencies = source.Dependencies != null ? source.Dependencies.Select(d => new Dependency(d)).ToList() : new List<Dependency>();
             this.InstalledIntegrated = source.InstalledIntegrated;
             // ToList makes a new list of the same strings, so adding to or removing from one
             // option's list does not affect the other.
@@ -151,7 +152,7 @@ namespace BelneVel.Contracts.DeviceInfoService
         /// Gets a list of dependencies.
         /// </summary>
         [DataMember(Name = "Dependencies", IsRequired = false, Order = 11)]
-        public List<BelneVel.Contracts.DeviceInfo.Dependency> Dependencies { get; set; }
+        public List<Dependency> Dependencies { get; set; }
 
         /// <summary>
         /// Gets a value indicating whether the complete option's content should be protected by generating a file catalog and protecting that catalog with a checksum.
@@ -188,7 +189,7 @@ namespace BelneVel.Contracts.DeviceInfoService
 
             if (this.Dependencies == null)
             {
-                this.Dependencies = new List<BelneVel.Contracts.DeviceInfo.Dependency>();
+                this.Dependencies = new List<Dependency>();
             }
         }
 

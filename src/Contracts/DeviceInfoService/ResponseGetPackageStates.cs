@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.ServiceModel;
 using BelneVel.CoreUtil.Attributes;
@@ -12,10 +13,10 @@ namespace BelneVel.Contracts.DeviceInfoService
     public class ResponseGetPackageStates
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private System.Collections.Generic.IList<PackageStateInfo> packageStates;
+        private IList<PackageStateInfo> packageStates;
 
         [MessageBodyMember]
-        public System.Collections.Generic.IList<PackageStateInfo> PackageStates
+        public IList<PackageStateInfo> PackageStates
         {
             [ExcludeFromAutomaticTest]
             get

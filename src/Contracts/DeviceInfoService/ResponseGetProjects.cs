@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.ServiceModel;
 
 namespace BelneVel.Contracts.DeviceInfoService
@@ -21,6 +22,6 @@ namespace BelneVel.Contracts.DeviceInfoService
 		public ProjectInfo Package { get; set; }
 
 		[MessageBodyMember]
-		public System.Collections.Generic.IList<ProjectInfo> Projects { get; set; }
+		public IList<ProjectInfo> Projects { get; set; }
 	}
 }

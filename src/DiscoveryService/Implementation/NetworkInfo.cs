@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -26,7 +27,7 @@ namespace BelneVel.DiscoveryService.Implementation
                 if (!networkInterface.SupportsMulticast)
                     continue;
                 UnicastIPAddressInformationCollection unicastAddresses = networkInterface.GetIPProperties().UnicastAddresses;
-                list.AddRange(unicastAddresses.Where(ai => ai.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork).Select(ai => ai.Address));
+                list.AddRange(unicastAddresses.Where(ai => ai.Address.AddressFamily == AddressFamily.InterNetwork).Select(ai => ai.Address));
             }
             return list.ToArray();
         }

@@ -5,6 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 
 using JetBrains.Annotations;
 
@@ -57,7 +58,7 @@ namespace BelneVel.DiscoveryService.Implementation
 					delayMilliseconds = delayMilliseconds > 500 ? 500 : delayMilliseconds;
 				}
 
-				System.Threading.Thread.Sleep(delayMilliseconds);
+				Thread.Sleep(delayMilliseconds);
 
 				var disposedClients = new List<UdpSocket>();
 				foreach (UdpSocket udpClient in udpClients)

@@ -5,6 +5,7 @@ namespace BelneVel.OnlineServicesFacade.Implementation
     using System;
     using System.Collections.Generic;
     using System.Globalization;
+    using System.Resources;
     using System.ServiceModel;
     using System.ServiceModel.Security;
 
@@ -14,13 +15,13 @@ namespace BelneVel.OnlineServicesFacade.Implementation
 
     internal static class ExceptionHandler
     {
-        private static System.Resources.ResourceManager resourceMan;
+        private static ResourceManager resourceMan;
 
-        public static System.Resources.ResourceManager CommonResourceManager
+        public static ResourceManager CommonResourceManager
         {
             // Created lazily without locking; concurrent first calls may each make a manager,
             // which changes nothing.
-            get => resourceMan ?? (resourceMan = new System.Resources.ResourceManager("BelneVel.Contracts.OnlineServices.Common", typeof(IDeviceInfoService).Assembly));
+            get => resourceMan ?? (resourceMan = new ResourceManager("BelneVel.Contracts.OnlineServices.Common", typeof(IDeviceInfoService).Assembly));
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System;
 using System.IdentityModel.Selectors;
 using System.IdentityModel.Tokens;
 using System.Security.Cryptography;
@@ -23,7 +24,7 @@ namespace BelneVel.OnlineServicesFacade.Security
         {
             if (certificate == null)
             {
-                throw new System.ArgumentNullException("certificate");
+                throw new ArgumentNullException("certificate");
             }
             string issuerName;
             try
