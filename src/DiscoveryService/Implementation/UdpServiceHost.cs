@@ -172,9 +172,9 @@ namespace BelneVel.DiscoveryService.Implementation
 					}
 					catch (SocketException ex)
 					{
-						// Error 10054 is treated as an empty read, so the receive loop keeps
-						// running.
-						if (ex.ErrorCode != 10054)
+						// ConnectionReset (10054) is treated as an empty read, so the receive loop
+						// keeps running.
+						if (ex.SocketErrorCode != SocketError.ConnectionReset)
 						{
 							throw;
 						}
