@@ -438,7 +438,7 @@ namespace BelneVel.Contracts
         public override int GetHashCode()
         {
             // 4 bit major|8 bit minor|8 bit build|12 bit rev
-            return (0 | ((Major & 0xF) << 28))
+            return ((Major & 0xF) << 28)
                 | ((Minor & 0xFF) << 20)
                 | ((Build & 0xFF) << 12)
                 | (Revision & 0xFFF);
