@@ -172,7 +172,7 @@ namespace BelneVel.OnlineServicesFacade.Implementation
             return CreateErrorInfo(exceptionSource, code, target, null, args);
         }
 
-        private static string GetErrorMessage(ErrorCode code, params string[] parameter)
+        private static string GetErrorMessage(ErrorCode code, params string[] args)
         {
             // Unused placeholders stay as literal text, e.g. one argument fills {0} and leaves {1}
             // as "?P1". More than ten arguments make CopyTo throw.
@@ -182,9 +182,9 @@ namespace BelneVel.OnlineServicesFacade.Implementation
                 "?P5", "?P6", "?P7", "?P8", "?P9"
             };
 
-            if (parameter != null && parameter.Length > 0)
+            if (args != null && args.Length > 0)
             {
-                parameter.CopyTo(parameters, 0);
+                args.CopyTo(parameters, 0);
             }
 
             var errorMsg = CommonResourceManager.GetString("OnlineServicesFacade_Error" + code);
